@@ -1,0 +1,7 @@
+namespace RENROLIN.Interfaces
+{
+    public interface IPdf
+    {
+        string OpenFile(string filePath);
+    }
+}

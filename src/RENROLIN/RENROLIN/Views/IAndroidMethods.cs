@@ -1,0 +1,7 @@
+namespace RENROLIN.Views
+{
+    public interface IAndroidMethods
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace RENROLIN.Utils
+{
+    public class MyListView : ListView
+    {
+        public MyListView()
+        {
+        }
+    }
+}
