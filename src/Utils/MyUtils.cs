@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using RENROLIN.Models;
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using WELVALIOMobileClient.Models;
 
 namespace RENROLIN.Utils
 {
@@ -16,7 +15,7 @@ namespace RENROLIN.Utils
             string url = Application.Current.Properties["PHOTO_URL"].ToString();
             string furl = Application.Current.Properties["FLAG_URL"].ToString();
             bool fillA = false, fillB = false;
-            var scorePage = GetPage(page);
+            dynamic scorePage = GetPage(page);
 
             bool DOUBLE = rm.IsDouble;
 

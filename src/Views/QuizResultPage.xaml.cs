@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System.Collections.Generic;
 using System.Reflection;
-using RENROLIN.Data;
 using RENROLIN.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

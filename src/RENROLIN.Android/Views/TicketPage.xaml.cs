@@ -56,7 +56,7 @@ namespace RENROLIN.Views
             if (ts.TotalSeconds > time_param_refresh)
             {
                 string xmlTag = "Param";
-                string xmlDoc = await myService.Process(queryXmlUrl, xmlTag);
+                var xmlDoc = await myService.Process(queryXmlUrl, xmlTag);
                 myListParameter = MyUtils.LoadParam(xmlDoc, httpUrl);
             }
             else

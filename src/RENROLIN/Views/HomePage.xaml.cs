@@ -136,7 +136,7 @@ namespace RENROLIN.Views
             string processType = "Param";
 
             //LIST OF PARAMETERS
-            List<ParameterModel> myListParameter = new List<ParameterModel>();
+            myListParameter = new List<ParameterModel>();
             if (ts.TotalSeconds > minutesRefresh)
             {
                 xm = await myService.Process(queryXmlUrl, processType);

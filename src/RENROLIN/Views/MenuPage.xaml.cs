@@ -3,7 +3,6 @@ using System.Threading;
 using RENROLIN.Models;
 using Xamarin.Forms;
 using RENROLIN.Utils;
-using RENROLIN.Services;
 using Plugin.Connectivity;
 using Forms9Patch;
 using System.Globalization;
@@ -98,6 +97,7 @@ namespace RENROLIN.Views
             InitializeComponent();
 
             ListViewMenu.ItemsSource = menuItems;
+            ic_language.Source = MyUtils.SetLIconLanguage(userLanguage, true);
             
             ListViewMenu.HeightRequest = (menuItems.Count * 10);
 
@@ -112,6 +112,13 @@ namespace RENROLIN.Views
                 await RootPage.NavigateFromMenu(id);
             };
 
+        }
+
+        void Ic_language_Clicked(Object sender, EventArgs e)
+        {
+            MyUtils.SetLanguage(Application.Current.Properties["USER_LANGUAGE"].ToString(), true);
+            MyUtils.WriteIniFile();
+            Application.Current.MainPage = new MainPage();
         }
 
         void ViewCell_Tapped(Object sender, EventArgs e)

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml;
-using RENROLIN.Behaviors;
 using RENROLIN.Models;
 using RENROLIN.Utils;
 using Xamarin.Forms;

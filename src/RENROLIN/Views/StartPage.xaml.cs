@@ -329,6 +329,7 @@ namespace RENROLIN.Views
             Application.Current.Properties["RESULT_LIST"] = JsonConvert.SerializeObject(myListMatch);
             Application.Current.Properties["TIME_MATCH"] = dt;
             SetBusyIndicator(false);
+            Application.Current.MainPage = new MainPage();
         }
     }
 }

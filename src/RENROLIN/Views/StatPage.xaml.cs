@@ -3,8 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Models;
-
 using Forms9Patch;
 
 using Label = Xamarin.Forms.Label;
@@ -14,13 +12,12 @@ using StackLayout = Xamarin.Forms.StackLayout;
 
 namespace RENROLIN.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatPage : ContentPage
     {
         private ActivityIndicator BusyIndicator;
-        private Image img_player_1;
-        private Image img_player_2;
-        private OneMatch cv_oneMatch;
+        public Image img_player_1;
+        public Image img_player_2;
+        public OneMatch cv_oneMatch;
         private Label txt_S;
         private Label txt_S1;
         private Label txt_S2;
@@ -40,12 +37,7 @@ namespace RENROLIN.Views
         private Label txt_tp2;
         private Label txt_bw1001;
         private Label txt_bw1002;
-        private MatchNoSort cv_match;
-
-        public StatPage()
-        {
-            InitializeComponent();
-        }
+        public MatchNoSort cv_match;
 
         private void InitializeComponent()
         {
@@ -230,29 +222,6 @@ namespace RENROLIN.Views
             Grid.SetColumnSpan(stack, 3);
             stack.Children.Add(grid);
             return stack;
-        }
-
-        private async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-        {
-            var item = (Label)sender;
-
-            if (App.hasNetwork)
-            {
-                try
-                {
-                    await GoogleAnalytics.Current.Analytics.TrackEventAsync(AppResources.Match, AppResources.Detail, "From stat", 1);
-                }
-                catch (Exception ex)
-                {
-                    System.Diagnostics.Debug.WriteLine(ex.ToString());
-                }
-                var cfgSubstr = (from s in (App.Current as App).SubstrModels
-                                 where s.PK == item.StyleId
-                                 select s).FirstOrDefault();
-                await Navigation.PushAsync(new DetailPage(cfgSubstr));
-            }
-            else
-                await this.DisplayToastAsync(AppResources.NoNetWork, 2000);
         }
     }
 }

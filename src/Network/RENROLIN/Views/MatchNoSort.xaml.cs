@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using Forms9Patch;
 
-using RENROLIN.Model;
-using RENROLIN.ViewModel;
 
 using MediaManager;
 
@@ -17,6 +15,7 @@ namespace RENROLIN.Views
         public MatchNoSort()
         {
             InitializeComponent();
+            list.ItemTemplate = new DataTemplate(CreateMatchCell);
         }
 
         private ViewCell CreateMatchCell()

@@ -3,7 +3,6 @@ namespace RENROLIN.Views {
     using global::Xamarin.Forms;
     using System.Xml.Serialization;
     using RENROLIN;
-    using RENROLIN.Core;
     
     
     public partial class StatPage : global::Xamarin.Forms.ContentPage {

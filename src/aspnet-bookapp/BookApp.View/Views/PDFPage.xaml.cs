@@ -5,9 +5,7 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Forms9Patch;
 using Xamarin.Forms.Xaml;
-using RENROLIN.Resx;
 using RENROLIN.Utils;
-using RENROLIN.Presenters.PlayerWay;
 
 namespace RENROLIN.Views
 {

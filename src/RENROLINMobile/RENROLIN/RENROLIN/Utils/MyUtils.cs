@@ -182,7 +182,7 @@ namespace RENROLIN.Utils
 
         internal static void WebPage(string url, string page, string title)
         {
-            int idWeb = _menuPage.webPage.Id;
+            int idWeb = (int)_menuPage.webPage.Id;
             if (RootPage.webPage == null)
             {
                 RootPage.webPage = new WebPage();
@@ -197,7 +197,7 @@ namespace RENROLIN.Utils
         {
             PDFPage pdfPage = new PDFPage();
             pdfPage.Init(title, page, url);
-            idPDF = _menuPage.pdf.Id;
+            idPDF = (int)_menuPage.pdf.Id;
             try
             {
                 MainPage.MenuPages.Remove(idPDF);

@@ -1,0 +1,9 @@
+namespace RENROLIN.Models
+{
+    public class CourtModel
+    {
+        public string CourtId { get; set; }
+
+        public string Description { get; set; }
+    }
+}

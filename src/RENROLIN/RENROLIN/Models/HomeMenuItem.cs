@@ -1,0 +1,11 @@
+namespace RENROLIN.Models
+{
+    public class HomeMenuItem
+    {
+        public MenuItemType Id { get; set; }
+
+        public string Title { get; set; }
+
+        public string Icon { get; set; }
+    }
+}

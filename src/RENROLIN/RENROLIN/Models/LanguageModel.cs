@@ -1,0 +1,14 @@
+namespace RENROLIN.Models
+{
+    public class LanguageModel
+    {
+        public string DayNo { get; set; }
+        public string EventCode { get; set; }
+        public string LangEn { get; set; }
+        public string LangFr { get; set; }
+        public string LangDe { get; set; }
+        public string LangIt { get; set; }
+        public string LangEs { get; set; }
+        public string LangCn { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace RENROLIN.Models
+{
+    public class ManualMatchModel
+    {
+        public string Mc { get; set; }
+
+        public string[] Score_A { get; set; }
+
+        public string[] Score_B { get; set; }
+
+        public string CurrrentSet { get; set; }
+    }
+}
