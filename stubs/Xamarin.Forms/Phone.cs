@@ -25,24 +25,29 @@ namespace Xamarin.Forms.Internals
         static UiThread ui;
         static readonly List<PendingAlert> alerts = new List<PendingAlert>();
 
-        // Starts the UI thread, creates the application on it and runs until idle.
+        // Starts the UI thread and creates the application on it.
         public static void Start(Func<Application> createApplication)
         {
             ui = new UiThread();
-            Run(() => createApplication());
+            Run(() => createApplication(), false);
         }
 
-        // Runs an action on the UI thread, then waits until the UI thread is idle.
-        public static void Run(Action action)
+        // Runs an action on the UI thread, then waits until the UI thread is idle (or only until the action is done).
+        public static void Run(Action action, bool untilIdle = true)
         {
-            ui.Post(_ => action(), null);
-            ui.WaitIdle();
+            using (var done = new ManualResetEventSlim())
+            {
+                ui.Post(_ => { try { action(); } finally { done.Set(); } }, null);
+                if (untilIdle) ui.WaitIdle();
+                else done.Wait();
+            }
         }
 
-        public static string Screen()
+        public static string Screen(bool whenIdle = true)
         {
             string text = null;
-            Run(() => text = Render());
+            if (whenIdle) ui.WaitIdle();
+            Run(() => text = Render(), false);
             return text;
         }
 
@@ -172,7 +177,7 @@ namespace Xamarin.Forms.Internals
         {
             switch (element)
             {
-                case Label label: return label.Text;
+                case Label label: return label.MaxLines > 0 && !string.IsNullOrEmpty(label.Text) ? $"{label.Text} (at most {label.MaxLines} lines)" : label.Text;
                 case Button button: return $"[{button.Text}]";
                 case ImageButton imageButton: return $"[image {imageButton.Source}]";
                 case Image image: return image.Source?.ToString();

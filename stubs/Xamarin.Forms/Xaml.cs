@@ -121,7 +121,7 @@ namespace Xamarin.Forms.Xaml
             var dot = name.IndexOf('.');
             if (dot > 0)
             {
-                var owner = TypeOf(element.Name.Namespace + name.Substring(0, dot));
+                var owner = TypeOf(element.GetDefaultNamespace() + name.Substring(0, dot));
                 var setter = owner.GetMethod("Set" + name.Substring(dot + 1), BindingFlags.Public | BindingFlags.Static);
                 setter.Invoke(null, new[] { target, Converter.To(setter.GetParameters()[1].ParameterType, text) });
                 return;
