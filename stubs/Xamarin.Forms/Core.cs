@@ -103,7 +103,8 @@ namespace Xamarin.Forms
         public void SetDynamicResource(BindableProperty property, string key)
         {
             dynamicResources[property.PropertyName] = key;
-            ApplyDynamicResources();
+            var value = FindResource(key);
+            if (value != null) SetProperty(property.PropertyName, value);
         }
 
         internal virtual object FindResource(string key)
@@ -111,7 +112,7 @@ namespace Xamarin.Forms
 
         internal void ApplyDynamicResources()
         {
-            foreach (var entry in dynamicResources)
+            foreach (var entry in dynamicResources.ToList())
             {
                 var value = FindResource(entry.Value);
                 if (value != null) SetProperty(entry.Key, value);
