@@ -287,6 +287,7 @@ namespace Xamarin.Forms
             get => mainPage;
             set
             {
+                if (mainPage == value) return;
                 var old = mainPage;
                 mainPage = Adopt(value);
                 Internals.Phone.Replace(old, value);

@@ -81,6 +81,7 @@ namespace Xamarin.Forms
             get => detail;
             set
             {
+                if (detail == value) return;
                 var old = detail;
                 detail = Adopt(value);
                 if (IsShown) Internals.Phone.Replace(old, value);

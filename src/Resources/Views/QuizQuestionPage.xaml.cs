@@ -155,7 +155,7 @@ namespace RENROLIN.Views
         private async Task WaintForNextQuestionAsync()
         {
             await Task.Delay(Constant.QUESTION_DELAY);
-            await Init(true, 0);
+            await Init(_onSite, 0);
         }
 
         private void MakeVisbile(bool visible)
