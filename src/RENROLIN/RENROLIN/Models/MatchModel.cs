@@ -334,6 +334,7 @@ namespace RENROLIN.Models
             Tim = matchModel.Tim;
             EventCode = matchModel.EventCode;
             SetTime = matchModel.SetTime;
+            MatchTime = matchModel.MatchTime;
             StartTime = matchModel.StartTime;
             OrderNumber = matchModel.OrderNumber;
             Mc = matchModel.Mc;
