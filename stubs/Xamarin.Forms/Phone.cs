@@ -29,6 +29,7 @@ namespace Xamarin.Forms.Internals
         public static void Start(Func<Application> createApplication)
         {
             ui = new UiThread();
+            alerts.Clear();
             Run(() => createApplication(), false);
         }
 
