@@ -59,7 +59,7 @@ namespace RENROLIN.Tests
             return Phone.Screen();
         }
 
-        // The screen once it shows the text, for work that waits on a timer.
+        // The screen once it shows the text, for work that no async void method holds (the quiz's Task).
         public static string Await(string text)
         {
             for (var i = 0; i < 50 && !Phone.Screen().Contains(text); i++) Thread.Sleep(100);

@@ -11,7 +11,8 @@ namespace RENROLIN.Tests
         {
             new Harness().Start();
             Select("ListViewMenu", 9);
-            var page = Page(Tap("btnOnSite"));
+            Tap("btnOnSite");
+            var page = Page(Await("lblQuestion"));
             Assert.Contains("lblSurvey: Quiz du samedi", page);
             Assert.Contains("lblQuestion: En quelle année le tournoi a-t-il été créé ?", page);
             Assert.Contains("   0. 1 | 1985", page);
@@ -36,10 +37,12 @@ namespace RENROLIN.Tests
             Select("ListViewMenu", 9);
             var question = $"ALERT {AppResources.menu_quiz} | {AppResources.waitquestion} |";
 
-            Assert.StartsWith(question, Tap("btnOffSite"));
+            Tap("btnOffSite");
+            Assert.StartsWith(question, Await("ALERT"));
             Assert.Contains("--- page QuizPage ---", Answer(false));
 
-            Assert.StartsWith(question, Tap("btnOffSite"));
+            Tap("btnOffSite");
+            Assert.StartsWith(question, Await("ALERT"));
             Answer(true);
             Assert.StartsWith(question, Await("ALERT"));
         }
