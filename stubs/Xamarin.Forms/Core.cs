@@ -14,18 +14,16 @@ namespace Xamarin.Forms
     public sealed class BindableProperty
     {
         public string PropertyName { get; }
-        public Type ReturnType { get; }
         public object DefaultValue { get; }
 
-        BindableProperty(string name, Type returnType, object defaultValue)
+        BindableProperty(string name, object defaultValue)
         {
             PropertyName = name;
-            ReturnType = returnType;
             DefaultValue = defaultValue;
         }
 
         public static BindableProperty Create(string propertyName, Type returnType, Type declaringType, object defaultValue = null)
-            => new BindableProperty(propertyName, returnType, defaultValue);
+            => new BindableProperty(propertyName, defaultValue);
     }
 
     public abstract class BindingBase { }
@@ -216,14 +214,12 @@ namespace Xamarin.Forms
         }
     }
 
-    public class ResourceDictionary : IEnumerable<KeyValuePair<string, object>>
+    public class ResourceDictionary
     {
         readonly Dictionary<string, object> entries = new Dictionary<string, object>();
         public object this[string key] { get => entries[key]; set => entries[key] = value; }
         public void Add(string key, object value) => entries.Add(key, value);
         public bool TryGetValue(string key, out object value) => entries.TryGetValue(key, out value);
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => entries.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class Setter

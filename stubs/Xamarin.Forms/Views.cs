@@ -18,7 +18,6 @@ namespace Xamarin.Forms
         Style style;
 
         public bool IsVisible { get; set; } = true;
-        public bool IsEnabled { get; set; } = true;
         public Color BackgroundColor { get; set; }
         public double HeightRequest { get; set; } = -1;
         public double WidthRequest { get; set; } = -1;
