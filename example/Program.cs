@@ -1,7 +1,7 @@
 // The host's part: what RENROLIN's Android head project and the phone do. It sets the platform,
-// points the app at the server that RENROLIN_SERVER names, registers the platform services, starts
-// the app and prints the screen; then it reads commands, one a line, and prints the screen after
-// each: show, tap NAME, select NAME N, ok, cancel, quit.
+// points the app at the server that RENROLIN_SERVER names (this machine's by default), registers
+// the platform services, starts the app and prints the screen; then it reads commands, one a line,
+// and prints the screen after each: show, tap NAME, select NAME N, ok, cancel, quit.
 using System;
 using System.IO;
 using RENROLIN.Interfaces;
@@ -18,12 +18,9 @@ namespace RENROLIN.Example
         {
             Device.RuntimePlatform = Device.Android;
             var server = Environment.GetEnvironmentVariable("RENROLIN_SERVER");
-            if (!string.IsNullOrEmpty(server))
-            {
-                var uri = new Uri(server);
-                Constant.KEY_HTTP = uri.Scheme + "://";
-                Constant.KEY_HTTP_SERVER = uri.Host;
-            }
+            var uri = new Uri(string.IsNullOrEmpty(server) ? "http://127.0.0.1" : server);
+            Constant.KEY_HTTP = uri.Scheme + "://";
+            Constant.KEY_HTTP_SERVER = uri.Host;
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create));
             DependencyService.RegisterSingleton(androidMethods);
             DependencyService.RegisterSingleton(pdf);
