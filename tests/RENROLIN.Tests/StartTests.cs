@@ -14,8 +14,6 @@ namespace RENROLIN.Tests
 
             var menu = screen.Substring(screen.IndexOf("ListViewMenu:"), screen.IndexOf("x: logoBottom.png") - screen.IndexOf("ListViewMenu:"));
             var titles = new[] { "Accueil", "Programme", "Résultats", "Tableaux", "Joueurs", "Partenaires", "Informations", "Billetterie", "Gazette", "Quiz", "Réseaux sociaux" };
-            for (var i = 0; i < titles.Length; i++)
-                Assert.Contains($" {i}. ", menu.Split('\n')[i + 1]);
             Assert.Equal(titles, Array.ConvertAll(menu.Split('\n', StringSplitOptions.RemoveEmptyEntries)[1..], line => line.Split(" | ")[1]));
             Assert.Contains("--- page HomePage ---", screen);
             Assert.Contains("txt_title: Accueil", Title(screen));

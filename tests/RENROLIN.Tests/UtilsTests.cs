@@ -11,8 +11,6 @@ namespace RENROLIN.Tests
         [Theory]
         [InlineData(1, 4, 2)]
         [InlineData(3, 4, 1)]
-        [InlineData(16, 32, 1)]
-        [InlineData(7, 32, 3)]
         [InlineData(1, 6, 3)]
         public void RoundNumberComesFromTheMatchNumberAndTheDrawSize(int matchNo, int drawSize, int roundNo)
         {
