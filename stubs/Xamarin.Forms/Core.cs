@@ -133,11 +133,8 @@ namespace Xamarin.Forms
         // Sets the CLR property of that name, converting the value to its type.
         internal void SetProperty(string name, object value)
         {
-            var property = PropertyOf(GetType(), name);
-            if (property != null)
-                property.SetValue(this, Converter.To(property.PropertyType, value));
-            else
-                values[values.Keys.FirstOrDefault(k => k.PropertyName == name) ?? BindableProperty.Create(name, typeof(object), null)] = value;
+            var property = PropertyOf(GetType(), name) ?? throw new MissingMemberException(GetType().FullName, name);
+            property.SetValue(this, Converter.To(property.PropertyType, value));
         }
     }
 
