@@ -60,7 +60,7 @@ namespace Xamarin.Forms
     {
         readonly Dictionary<BindableProperty, object> values = new Dictionary<BindableProperty, object>();
         readonly Dictionary<string, Binding> bindings = new Dictionary<string, Binding>();
-        internal readonly Dictionary<string, string> dynamicResources = new Dictionary<string, string>();
+        readonly Dictionary<string, string> dynamicResources = new Dictionary<string, string>();
         object bindingContext;
 
         public object GetValue(BindableProperty property)
@@ -92,17 +92,22 @@ namespace Xamarin.Forms
 
         public void SetBinding(BindableProperty targetProperty, string path)
         {
-            bindings[targetProperty.PropertyName] = new Binding(path);
+            var binding = bindings[targetProperty.PropertyName] = new Binding(path);
             var context = BindingContext;
             if (context != null)
-                SetProperty(targetProperty.PropertyName, bindings[targetProperty.PropertyName].Evaluate(context));
+                SetProperty(targetProperty.PropertyName, binding.Evaluate(context));
         }
 
         public void SetDynamicResource(BindableProperty property, string key)
         {
             dynamicResources[property.PropertyName] = key;
+            ApplyResource(property.PropertyName, key);
+        }
+
+        void ApplyResource(string propertyName, string key)
+        {
             var value = FindResource(key);
-            if (value != null) SetProperty(property.PropertyName, value);
+            if (value != null) SetProperty(propertyName, value);
         }
 
         internal virtual object FindResource(string key)
@@ -111,10 +116,7 @@ namespace Xamarin.Forms
         internal void ApplyDynamicResources()
         {
             foreach (var entry in dynamicResources.ToList())
-            {
-                var value = FindResource(entry.Value);
-                if (value != null) SetProperty(entry.Key, value);
-            }
+                ApplyResource(entry.Key, entry.Value);
             foreach (var child in LogicalChildren)
                 child?.ApplyDynamicResources();
         }
