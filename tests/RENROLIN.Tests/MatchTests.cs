@@ -71,5 +71,22 @@ namespace RENROLIN.Tests
 
             Assert.Contains("--- page ResultPage ---", Tap("ic_back"));
         }
+
+        [Fact]
+        public void StatisticsOfAMatchWithoutFiguresShowNoneOfThePreviousMatchs()
+        {
+            new Harness().Start();
+            Select("ListViewMenu", 1);
+            Assert.Contains("txt_MT: 1h52", Select("list", 0));
+            Tap("ic_back");
+            Tap("ib_nextDay");
+            var page = Page(Select("list", 0));
+
+            Assert.Contains("txt_stat_name_2: Rossi", page);
+            Assert.DoesNotContain("txt_MT:", page);
+            Assert.Contains("txt_ace1: -\nAces\ntxt_ace2: -\ntxt_df1: -\nDoubles fautes\ntxt_df2: -\n"
+                + "txt_fs1001: -\n1re balle %\ntxt_fs1002: -\ntxt_ss1001: -\n2e balle %\ntxt_ss1002: -\n"
+                + "txt_tp1: -\nTotal points gagnés\ntxt_tp2: -\ntxt_bw1001: -\nBalles de break gagnées %\ntxt_bw1002: -\n", page);
+        }
     }
 }

@@ -73,17 +73,17 @@ namespace RENROLIN.Views
                 txt_stat_name_2.Text = _matchModel.Name_B[1];
                 txt_ace1.Text = _matchModel.Ace_A == null ? "-" : _matchModel.Ace_A[set];
                 txt_ace2.Text = _matchModel.Ace_B == null ? "-" : _matchModel.Ace_B[set];
-                txt_df1.Text = _matchModel.Df_A[set] == null ? "-" : _matchModel.Df_A[set];
-                txt_df2.Text = _matchModel.Df_B[set] == null ? "-" : _matchModel.Df_B[set];
-                txt_fs1001.Text = _matchModel.Fs100_A[set] == null ? "-" : _matchModel.Fs100_A[set];
-                txt_fs1002.Text = _matchModel.Fs100_B[set] == null ? "-" : _matchModel.Fs100_B[set];
-                txt_ss1001.Text = _matchModel.Ss100_A[set] == null ? "-" : _matchModel.Ss100_A[set];
-                txt_ss1002.Text = _matchModel.Ss100_B[set] == null ? "-" : _matchModel.Ss100_B[set];
-                txt_tp1.Text = _matchModel.Tp_A[set] == null ? "-" : _matchModel.Tp_A[set];
-                txt_tp2.Text = _matchModel.Tp_B[set] == null ? "-" : _matchModel.Tp_B[set];
-                txt_bw1001.Text = _matchModel.Bw100_A[set] == null ? "-" : _matchModel.Bw100_A[set];
-                txt_bw1002.Text = _matchModel.Bw100_B[set] == null ? "-" : _matchModel.Bw100_B[set];
-                txt_MT.Text = set == 0 ? _matchModel.MatchTime[0] : _matchModel.MatchTime[set];
+                txt_df1.Text = _matchModel.Df_A?[set] == null ? "-" : _matchModel.Df_A[set];
+                txt_df2.Text = _matchModel.Df_B?[set] == null ? "-" : _matchModel.Df_B[set];
+                txt_fs1001.Text = _matchModel.Fs100_A?[set] == null ? "-" : _matchModel.Fs100_A[set];
+                txt_fs1002.Text = _matchModel.Fs100_B?[set] == null ? "-" : _matchModel.Fs100_B[set];
+                txt_ss1001.Text = _matchModel.Ss100_A?[set] == null ? "-" : _matchModel.Ss100_A[set];
+                txt_ss1002.Text = _matchModel.Ss100_B?[set] == null ? "-" : _matchModel.Ss100_B[set];
+                txt_tp1.Text = _matchModel.Tp_A?[set] == null ? "-" : _matchModel.Tp_A[set];
+                txt_tp2.Text = _matchModel.Tp_B?[set] == null ? "-" : _matchModel.Tp_B[set];
+                txt_bw1001.Text = _matchModel.Bw100_A?[set] == null ? "-" : _matchModel.Bw100_A[set];
+                txt_bw1002.Text = _matchModel.Bw100_B?[set] == null ? "-" : _matchModel.Bw100_B[set];
+                txt_MT.Text = set == 0 ? _matchModel.MatchTime?[0] : _matchModel.MatchTime?[set];
             }
             catch (Exception)
             {
