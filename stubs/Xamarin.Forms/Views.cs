@@ -250,8 +250,10 @@ namespace Xamarin.Forms
     public class ListView : View
     {
         object selectedItem;
+        IEnumerable itemsSource;
 
-        public IEnumerable ItemsSource { get; set; }
+        // Clearing the items clears the selection, which raises ItemSelected with no item.
+        public IEnumerable ItemsSource { get => itemsSource; set { itemsSource = value; if (value == null) SelectedItem = null; } }
         public DataTemplate ItemTemplate { get; set; }
         public DataTemplate GroupHeaderTemplate { get; set; }
         public BindingBase GroupDisplayBinding { get; set; }

@@ -30,6 +30,7 @@ namespace RENROLIN.Tests
         {
             Assert.Equal("MS002", MyUtils.MatchCode("MS", 2));
             Assert.Equal("MD012", MyUtils.MatchCode("MD", 12));
+            Assert.Equal("MS128", MyUtils.MatchCode("MS", 128));
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace RENROLIN.Utils
                 webRequest.Method = "HEAD";
                 try
                 {
-                    webRequest.GetResponse();
+                    webRequest.GetResponse().Dispose();
                 }
                 catch 
                 {
@@ -546,7 +546,7 @@ namespace RENROLIN.Utils
         /// <returns></returns>
         internal static string MatchCode(string draw, int matchNo)
         {
-            string matchCode = string.Empty;
+            string matchCode = draw + matchNo.ToString();
             if (matchNo<100)
             {
                 matchCode = draw + "0" + matchNo.ToString();
@@ -603,7 +603,7 @@ namespace RENROLIN.Utils
                 //Setting the Request method HEAD, you can also use GET too.
                 request.Method = "HEAD";
                 //Getting the Web Response.
-                request.GetResponse();
+                request.GetResponse().Dispose();
                 //Returns TURE if the Status code == 200
                 return true;
             }

@@ -107,6 +107,8 @@ namespace RENROLIN.Views
         }
         private void SelectionChanged(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             var matchModelSelect = e.SelectedItem as MatchModel;
             
             int menMatchId = (int)MyUtils._menuPage.stat.Id;

@@ -338,7 +338,7 @@ namespace RENROLIN.Models
             StartTime = matchModel.StartTime;
             OrderNumber = matchModel.OrderNumber;
             Mc = matchModel.Mc;
-            StartTime = matchModel.StartTime;
+            MatchSequence = matchModel.MatchSequence;
             DrawRound = matchModel.DrawRound;
             PlayerIdA = matchModel.PlayerIdA;
             PlayerIdB = matchModel.PlayerIdB;

@@ -53,6 +53,8 @@ namespace RENROLIN.Views
 
         private void SelectionChanged(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             var match = e.SelectedItem as MatchModel;
             int key = (int)MyUtils._menuPage.stat.Id;
             if (RootPage.statPage == null)
