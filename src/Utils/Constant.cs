@@ -10,7 +10,6 @@ namespace RENROLIN.Utils
         public static String KEY_SERVICES = "services";
         public static String KEY_USER = "renrolin";
         public static String KEY_HTTP_MOBUBIQXML = "MobUbiq/XmlQuery.aspx?";
-        public static String KEY_HTTP_PELLABEXXML = KEY_HTTP_MOBUBIQXML;
         public static String KEY_PLAYER = "Players";
         public static String KEY_INI_FILE = "renrolin_nordatia.xml";
         public static String KEY_FIRST_NAME = "FirstName";

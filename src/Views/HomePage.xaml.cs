@@ -126,7 +126,7 @@ namespace RENROLIN.Views
 
         public async void Init()
         {
-            string queryXmlUrl = httpUrl + Constant.KEY_HTTP_PELLABEXXML + "user=" + Constant.KEY_USER + "&query=";
+            string queryXmlUrl = httpUrl + Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER + "&query=";
             XmlDocument xm = new XmlDocument();
 
             //VERIFY IF PARAM IS NECESSERY TO UPDATE

@@ -39,7 +39,7 @@ namespace RENROLIN.Views
             this.InitializeComponent();
 
             this.httpUrl = Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/";
-            this.queryXmlUrl = this.httpUrl + Constant.KEY_HTTP_PELLABEXXML + "user=" + Constant.KEY_USER + "&query=";
+            this.queryXmlUrl = this.httpUrl + Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER + "&query=";
 
             this.myListDay = JsonConvert.DeserializeObject<List<OopDayModel>>(Application.Current.Properties["DAY_LIST"].ToString());
             this.language = Application.Current.Properties["USER_LANGUAGE"] as string;

@@ -56,7 +56,7 @@ namespace RENROLIN.Views
                 string type = "Player";
 
                 MyService MS = new MyService();
-                var result = await MS.Process(Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/" + Constant.KEY_HTTP_PELLABEXXML
+                var result = await MS.Process(Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/" + Constant.KEY_HTTP_MOBUBIQXML
                             + "user=" + Constant.KEY_USER + "&query=", type);
 
                 dataList = MyUtils.LoadPlayer(result);

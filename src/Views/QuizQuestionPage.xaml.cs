@@ -76,7 +76,7 @@ namespace RENROLIN.Views
                 string queryPath = Constant.KEY_HTTP
                                 + Constant.KEY_HTTP_SERVER
                                 + "/"
-                                + Constant.KEY_HTTP_PELLABEXXML
+                                + Constant.KEY_HTTP_MOBUBIQXML
                                 + "user=" + Constant.KEY_USER + "&query=";
 
                 var xmlDoc = await service.Process(queryPath, queryName);

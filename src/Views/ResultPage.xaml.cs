@@ -65,7 +65,7 @@ namespace RENROLIN.Views
         public async void Init()
         {
             var dateTimeNow = DateTime.Now;
-            var http = httpUrl + Constant.KEY_HTTP_PELLABEXXML + "user=" + Constant.KEY_USER+"&query=";
+            var http = httpUrl + Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER+"&query=";
 
             cv_match.list.ItemsSource = null;
            

@@ -35,7 +35,7 @@ namespace RENROLIN.Views
             httpUrl = Utils.Constant.KEY_HTTP + Utils.Constant.KEY_HTTP_SERVER + "/";
             httpUrlImage = Utils.Constant.KEY_HTTP_IMAGE + Utils.Constant.KEY_HTTP_SERVER + "/";
             httpServices = Utils.Constant.KEY_SERVICES + "/";
-            queryXmlUrl = httpUrl + Utils.Constant.KEY_HTTP_PELLABEXXML + "user=" + Constant.KEY_USER + "&query=";
+            queryXmlUrl = httpUrl + Utils.Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER + "&query=";
             Application.Current.Properties["QUERY_URL"] = queryXmlUrl;
         }
 
