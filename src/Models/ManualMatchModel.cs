@@ -8,6 +8,6 @@ namespace RENROLIN.Models
 
         public string[] Score_B { get; set; }
 
-        public string CurrrentSet { get; set; }
+        public string CurrentSet { get; set; }
     }
 }

@@ -85,8 +85,8 @@ namespace RENROLIN.Models
             PlayerIdBp = MyUtils.CheckNull(item.Attributes["PlayerIdBp"]);
             EventCode = item.Attributes["EventCode"].Value;
 
-            int.TryParse(MyUtils.CheckNull(itemEvent.Attributes["OrderNumber"]), out var withOrderNumber);
-            OrderNumber = withOrderNumber;
+            int.TryParse(MyUtils.CheckNull(itemEvent.Attributes["OrderNumber"]), out var orderNumber);
+            OrderNumber = orderNumber;
             IsDouble = MyUtils.CheckNull(itemEvent.Attributes["IsDouble"]).Equals("1") ? true : false;
             DayNo = MyUtils.CheckNull(item.Attributes["DayNo"]);
 
@@ -109,14 +109,14 @@ namespace RENROLIN.Models
 
                     Cnt_A = new String[2] { matchStats.Attributes["cA"].Value, matchStats.Attributes["cAp"].Value };
                     Cnt_B = new String[2] { matchStats.Attributes["cB"].Value, matchStats.Attributes["cBp"].Value };
-                    string XmlNodeST = " mn";
+                    string unitMn = " mn";
                     MatchTime = new string[6] {
                         matchStats.Attributes["mt"].Value,
-                        matchStats.Attributes["st1"] == null ? "" : matchStats.Attributes["st1"].Value + XmlNodeST,
-                        matchStats.Attributes["st2"] == null ? "" : matchStats.Attributes["st2"].Value + XmlNodeST,
-                        matchStats.Attributes["st3"] == null ? "" : matchStats.Attributes["st3"].Value + XmlNodeST,
-                        matchStats.Attributes["st4"] == null ? "" : matchStats.Attributes["st4"].Value + XmlNodeST,
-                        matchStats.Attributes["st5"] == null ? "" : matchStats.Attributes["st5"].Value + XmlNodeST
+                        matchStats.Attributes["st1"] == null ? "" : matchStats.Attributes["st1"].Value + unitMn,
+                        matchStats.Attributes["st2"] == null ? "" : matchStats.Attributes["st2"].Value + unitMn,
+                        matchStats.Attributes["st3"] == null ? "" : matchStats.Attributes["st3"].Value + unitMn,
+                        matchStats.Attributes["st4"] == null ? "" : matchStats.Attributes["st4"].Value + unitMn,
+                        matchStats.Attributes["st5"] == null ? "" : matchStats.Attributes["st5"].Value + unitMn
                     };
 
                     SeedA = MyUtils.FormatSeed(matchStats.Attributes["seedA"].Value);
@@ -169,14 +169,14 @@ namespace RENROLIN.Models
                     {
                         var manual = JsonConvert.DeserializeObject<List<ManualMatchModel>>(Application.Current.Properties["MANUALMATCH_LIST"].ToString());
                         var manualResult = manual.Find(x => x.Mc == Mc);
-                        bool result = int.TryParse(manualResult.CurrrentSet, out var withCurrrentSet);
+                        int.TryParse(manualResult.CurrentSet, out var currentSet);
                         string team = "A";
                         for (int j = 0; j < 2; j++)
                         {
                             var score = new string[6];
                             score[0] = "";
                             var teamScore = (string[])manualResult.GetType().GetProperty("Score_" + team).GetValue(manualResult, null);
-                            for (int i = 1; i < withCurrrentSet + 1; i++)
+                            for (int i = 1; i < currentSet + 1; i++)
                             {
                                 score[i] = teamScore[i - 1];
                             }

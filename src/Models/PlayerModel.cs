@@ -74,15 +74,15 @@ namespace RENROLIN.Models
                 Photo = MyUtils.CheckNull(item.Attributes[Constant.KEY_PHOTO]);
                 FullPhoto = MyUtils.CheckNull(item.Attributes["FullPhoto"]).Length > 0 ? MyUtils.CheckNull(item.Attributes["FullPhoto"]) : MyUtils.CheckNull(item.Attributes[Constant.KEY_PHOTO]);
                 PlayerId = MyUtils.CheckNull(item.Attributes[Constant.KEY_PID]);
-                Country = CountryFlag = MyUtils.CheckNull(item.Attributes[Constant.KEY_COUNTRTY]);
+                Country = CountryFlag = MyUtils.CheckNull(item.Attributes[Constant.KEY_COUNTRY]);
                 Url = MyUtils.CheckNull(item.Attributes["Url"]);
                 IsDouble = MyUtils.CheckNull(nodeEvent.Attributes["IsDouble"]).Equals("True") ? true : false;
                 Rank = MyUtils.CheckNull(nodeEntries.Attributes["Rank"]).Equals("4999") ? "" : MyUtils.CheckNull(nodeEntries.Attributes["Rank"]);
                 Seed = MyUtils.FormatSeed(MyUtils.CheckNull(nodeEntries.Attributes["Seed"]));
                 EventCode = MyUtils.CheckNull(nodeEvent.Attributes["EventCode"]);
 
-                int.TryParse(MyUtils.CheckNull(nodeEvent.Attributes["OrderNumber"]), out var withOrderNumber);
-                OrderNumber = withOrderNumber;
+                int.TryParse(MyUtils.CheckNull(nodeEvent.Attributes["OrderNumber"]), out var orderNumber);
+                OrderNumber = orderNumber;
                 Birthday = birthDay;
                 DisplayName = Surname + " " + Firstname;
             }

@@ -34,25 +34,24 @@ namespace RENROLIN.Models
                 Description = description;
                 DayNo = dayNo;
                 OnSite = onSite.Equals("0") ? false : true;
-                int.TryParse(MyUtils.CheckNull(nodeQuestion.Attributes["QuestionNumber"]), out var response);
-                QuestionNumber = response;
+                int.TryParse(MyUtils.CheckNull(nodeQuestion.Attributes["QuestionNumber"]), out var questionNumber);
+                QuestionNumber = questionNumber;
                 Question = MyUtils.CheckNull(nodeQuestion.Attributes["Question"]);
                 string qId = QuestionId = MyUtils.CheckNull(nodeQuestion.Attributes["QuestionId"]);
-                QuestionId = qId;
                 foreach (XmlNode child in nodeQuestion.ChildNodes)
                 {
                     AnswerList = new List<AnswerModel>();
                     XmlNodeList list = child.SelectNodes("Answer");
                     foreach (XmlNode item2 in list)
                     {
-                        int.TryParse(MyUtils.CheckNull(item2.Attributes["AnswerNumber"]), out var responseAnswers);
+                        int.TryParse(MyUtils.CheckNull(item2.Attributes["AnswerNumber"]), out var answerNumber);
                         AnswerList.Add(new AnswerModel()
                         {
                             QuestionId = qId,
                             AnswerId = item2.Attributes["AnswerId"].Value.Trim(),
                             Exact = MyUtils.CheckNull(item2.Attributes["Exact"]).Equals("0") ? false : true,
                             AnswerDescription = item2.Attributes["Answer"].Value.Trim(),
-                            AnswerNumber = responseAnswers
+                            AnswerNumber = answerNumber
                         });
                     }
                 }

@@ -30,7 +30,7 @@ namespace RENROLIN.Utils
         public static String KEY_DESC = "Description";
         public static String KEY_LOGO = "Logo";
         public static String KEY_URL = "Url";
-        public static String KEY_CALANDAR = "Calendar";
+        public static String KEY_CALENDAR = "Calendar";
         public static String KEY_Event = "Event";
         public static String KEY_DAYTEXT = "DayText";
         public static String KEY_CALDATE = "CalDate";
@@ -67,9 +67,9 @@ namespace RENROLIN.Utils
         public static String KEY_P1 = "PlayerIdA";
         public static String KEY_P2 = "PlayerIdB";
         public static String KEY_PID = "PlayerId";
-        public static String KEY_COUNTRTY = "Country";
+        public static String KEY_COUNTRY = "Country";
         //Parameter
-        public static String KEY_PARAMERTER = "Parameter";
+        public static String KEY_PARAMETER = "Parameter";
         public static String KEY_COURT = "CourtInfo";
         public static String KEY_MATCH_STATS = "MatchStats";
         public static String KEY_CODE = "Code";

@@ -125,7 +125,7 @@ namespace RENROLIN.Utils
 
         public static string[] GetSetTime(XmlNode item)
         {
-            string uniMn = " mn";
+            string unitMn = " mn";
 
             string[] arrayTimeA = new string[6];
             arrayTimeA[0] = item.Attributes["mt"].Value ?? "";
@@ -133,7 +133,7 @@ namespace RENROLIN.Utils
             for (int i = 1; i < arrayTimeA.Length; i++)
             {
                 if (item.Attributes["st" + i.ToString()] != null)
-                    arrayTimeA[i] = item.Attributes["st" + i.ToString()].Value + uniMn;
+                    arrayTimeA[i] = item.Attributes["st" + i.ToString()].Value + unitMn;
             }
             return arrayTimeA;
         }

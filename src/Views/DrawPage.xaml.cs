@@ -18,7 +18,7 @@ namespace RENROLIN.Views
         private ViewCell lastCell;
 
         private ColorTypeConverter converter;
-        private Color cc;
+        private Color selectedColor;
 
         private List<ParameterModel> myListParameter = new List<ParameterModel>();
         private List<EventModel> myListEvent = new List<EventModel>();
@@ -32,7 +32,7 @@ namespace RENROLIN.Views
             
 
             converter = new ColorTypeConverter();
-            cc = (Color)Application.Current.Resources["SecondaryColor"];
+            selectedColor = (Color)Application.Current.Resources["SecondaryColor"];
         }
        
         protected override void OnAppearing()
@@ -51,7 +51,7 @@ namespace RENROLIN.Views
             ViewCell viewCell = (ViewCell)sender;
             if (viewCell.View != null)
             {
-                viewCell.View.BackgroundColor = cc;
+                viewCell.View.BackgroundColor = selectedColor;
                 lastCell = (ViewCell)sender;
             }
 

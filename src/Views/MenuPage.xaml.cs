@@ -38,13 +38,13 @@ namespace RENROLIN.Views
         ViewCell lastCell;
 
         ColorTypeConverter converter;
-        Color cc;
+        Color selectedColor;
 
         public MenuPage()
         {
             string userLanguage = Application.Current.Properties["USER_LANGUAGE"].ToString();
             converter = new ColorTypeConverter();
-            cc = (Color)Application.Current.Resources["SecondaryColor"];
+            selectedColor = (Color)Application.Current.Resources["SecondaryColor"];
 
             CultureInfo CI = null;
             if (userLanguage.ToUpper().Equals("FR"))
@@ -131,7 +131,7 @@ namespace RENROLIN.Views
             var viewCell = (ViewCell)sender;
             if (viewCell.View != null)
             {
-                viewCell.View.BackgroundColor = cc;
+                viewCell.View.BackgroundColor = selectedColor;
                 lastCell = viewCell;
             }
         }

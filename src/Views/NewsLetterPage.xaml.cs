@@ -35,10 +35,10 @@ namespace RENROLIN.Views
 		public void Init(){
 		
 
-			List<ParameterModel> paraMeterList  = JsonConvert.DeserializeObject<List<ParameterModel>> (Application.Current.Properties ["PARAMETER_LIST"].ToString ());
+			List<ParameterModel> parameterList  = JsonConvert.DeserializeObject<List<ParameterModel>> (Application.Current.Properties ["PARAMETER_LIST"].ToString ());
 			String dayNo = Application.Current.Properties ["DAYNOTMP"].ToString ();
 
-			if (MyUtils.GetParam2 ("NewsLetterPDF", paraMeterList) != dayNo) {
+			if (MyUtils.GetParam2 ("NewsLetterPDF", parameterList) != dayNo) {
 			
 
 
@@ -48,7 +48,7 @@ namespace RENROLIN.Views
 			} else {
 				
 
-				string pdfLink = MyUtils.GetParam1 ("ServerAdress", paraMeterList) + MyUtils.GetParam1 ("NewsLetterPDF", paraMeterList);
+				string pdfLink = MyUtils.GetParam1 ("ServerAdress", parameterList) + MyUtils.GetParam1 ("NewsLetterPDF", parameterList);
 
 				try 
 				{

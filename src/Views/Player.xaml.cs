@@ -12,11 +12,11 @@ namespace RENROLIN.Views
         private static MainPage RootPage => Application.Current.MainPage as MainPage;
         ViewCell lastCell;
         ColorTypeConverter converter;
-        private Color cc;
+        private Color selectedColor;
         public Player()
         {
             converter = new ColorTypeConverter();
-            cc = (Color)Application.Current.Resources["SecondaryColor"];
+            selectedColor = (Color)Application.Current.Resources["SecondaryColor"];
             InitializeComponent();
             
         }
@@ -32,7 +32,7 @@ namespace RENROLIN.Views
             var viewCell = (ViewCell)sender;
             if (viewCell.View != null)
             {
-                viewCell.View.BackgroundColor = cc;
+                viewCell.View.BackgroundColor = selectedColor;
                 lastCell = viewCell;
             }
 

@@ -55,8 +55,8 @@ namespace RENROLIN.Views
             {
                 string type = "Player";
 
-                MyService MS = new MyService();
-                var result = await MS.Process(Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/" + Constant.KEY_HTTP_MOBUBIQXML
+                MyService service = new MyService();
+                var result = await service.Process(Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/" + Constant.KEY_HTTP_MOBUBIQXML
                             + "user=" + Constant.KEY_USER + "&query=", type);
 
                 dataList = MyUtils.LoadPlayer(result);
@@ -69,7 +69,7 @@ namespace RENROLIN.Views
             if (dataList.Count > 0)
             {
                 grouped = new ObservableCollection<GroupedPlayersModel>();
-                GroupedPlayersModel trs = null;
+                GroupedPlayersModel group = null;
 
                 var sort = dataList.OrderBy(order => order.OrderNumber).ThenBy(n => n.Surname).ThenBy(n => n.Firstname).ToList();
 
@@ -84,11 +84,11 @@ namespace RENROLIN.Views
                     {
                         if (groupEvent != 0)
                         {
-                            grouped.Add(trs);
+                            grouped.Add(group);
                         }
                         groupEvent = sort.ElementAt(x).OrderNumber;
                         LABEL_EVENT = MyUtils.GetStrEvent(sort.ElementAt(x).EventCode);
-                        trs = new GroupedPlayersModel() { LongName = LABEL_EVENT };
+                        group = new GroupedPlayersModel() { LongName = LABEL_EVENT };
                     }
 
                     PlayerTable table = new PlayerTable(sort.ElementAt(x));
@@ -99,14 +99,14 @@ namespace RENROLIN.Views
 
                     try
                     {
-                        trs.Add(table);
+                        group.Add(table);
                     }
                     catch (Exception)
                     {
                     }
 
                 }
-                grouped.Add(trs);
+                grouped.Add(group);
                 this.cv_player.playerList.ItemsSource = grouped;
             }
             this.SetBusyIndicator(false);

@@ -54,17 +54,17 @@ namespace RENROLIN.Views
         void OnButtonClicked(object sender, EventArgs e)
         {
             bool isOnSite = sender == btnOnSite ? true : false;
-            int menuPdfId = (int)MyUtils._menuPage.quizQuestion.Id;
+            int quizQuestionId = (int)MyUtils._menuPage.quizQuestion.Id;
             if (RootPage.quizQuestionPage == null)
             {
                 RootPage.quizQuestionPage = new Views.QuizQuestionPage(isOnSite);
-                MainPage.MenuPages.Add(menuPdfId, new NavigationPage(RootPage.quizQuestionPage));
+                MainPage.MenuPages.Add(quizQuestionId, new NavigationPage(RootPage.quizQuestionPage));
             }
             else
             {
                 RootPage.quizQuestionPage.Init(isOnSite, 0);        
             }
-            RootPage.Detail = MainPage.MenuPages[menuPdfId];
+            RootPage.Detail = MainPage.MenuPages[quizQuestionId];
 
             if (Device.RuntimePlatform == Device.Android)
                 RootPage.IsPresented = false;

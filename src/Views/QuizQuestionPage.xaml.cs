@@ -23,7 +23,7 @@ namespace RENROLIN.Views
         private int _questionNumber;
         private ViewCell lastCell;
         private ColorTypeConverter converter;
-        private Color cc;
+        private Color selectedColor;
         private string survey = string.Empty;
 
         private static MainPage RootPage
@@ -36,7 +36,7 @@ namespace RENROLIN.Views
             InitializeComponent();
 
             converter = new ColorTypeConverter();
-            cc = (Color)Application.Current.Resources["SecondaryColor"];
+            selectedColor = (Color)Application.Current.Resources["SecondaryColor"];
 
             topBar = new TopBar(AppResources.menu_quiz, false);
             NavigationPage.SetTitleView(this, topBar);
@@ -60,15 +60,15 @@ namespace RENROLIN.Views
             SetBusyIndicator(true);
         }
 
-        public async Task Init(bool onSite, int questioNumber)
+        public async Task Init(bool onSite, int questionNumber)
         {
             _onSite = onSite;
             btnQuiz.IsVisible = false;
-            _questionNumber = questioNumber;
+            _questionNumber = questionNumber;
 
             string dayNo = App.Current.Properties["DAYNOTMP"].ToString();
 
-            if (quizListSorted == null || questioNumber == 0)
+            if (quizListSorted == null || questionNumber == 0)
             {
                 string queryName = "Quiz";
 
@@ -122,7 +122,7 @@ namespace RENROLIN.Views
             if (quizListSorted.Count > 0)
             {
                 imgBackground.IsVisible = false;
-                MakeVisbile(true);
+                MakeVisible(true);
                 this.lblQuestion.Text = quizListSorted[_questionNumber].Question;
                 this.lblSurvey.Text = survey;
                 this.lvQuestionList.ItemsSource = quizListSorted[_questionNumber].AnswerList;
@@ -130,12 +130,12 @@ namespace RENROLIN.Views
             else
             {
                 quizListSorted = null;
-                MakeVisbile(false);
+                MakeVisible(false);
 
                 if (await DisplayAlert(AppResources.menu_quiz, AppResources.waitquestion, "OK", "NO"))
                 {
                     imgBackground.IsVisible = true;
-                    await WaintForNextQuestionAsync();
+                    await WaitForNextQuestionAsync();
                 }
                 else
                 {
@@ -152,13 +152,13 @@ namespace RENROLIN.Views
             SetBusyIndicator(false);
         }
 
-        private async Task WaintForNextQuestionAsync()
+        private async Task WaitForNextQuestionAsync()
         {
             await Task.Delay(Constant.QUESTION_DELAY);
             await Init(_onSite, 0);
         }
 
-        private void MakeVisbile(bool visible)
+        private void MakeVisible(bool visible)
         {
             this.imgHeader.IsVisible = visible;
             this.sl1.IsVisible = visible;
@@ -174,7 +174,7 @@ namespace RENROLIN.Views
 
             if (vc.View != null)
             {
-                vc.View.BackgroundColor = cc;
+                vc.View.BackgroundColor = selectedColor;
                 lastCell = vc;
             }
 
@@ -204,7 +204,7 @@ namespace RENROLIN.Views
 
             if (_questionNumber < quizListSorted.Count)
             {
-                RootPage.quizQuestionPage.Init(onSite: this._onSite, questioNumber: _questionNumber++);
+                RootPage.quizQuestionPage.Init(onSite: this._onSite, questionNumber: _questionNumber++);
             }
             else
             {

@@ -311,7 +311,7 @@ namespace RENROLIN.Views
                     Mc = node.Attributes["mc"].Value.Trim(),
                     Score_A = score_a,
                     Score_B = score_b,
-                    CurrrentSet = MyUtils.CheckNull(node.Attributes["currentSet"])
+                    CurrentSet = MyUtils.CheckNull(node.Attributes["currentSet"])
                 });
             }
             Application.Current.Properties["MANUALMATCH_LIST"] = JsonConvert.SerializeObject(listManualMatch);

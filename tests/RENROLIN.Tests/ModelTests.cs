@@ -40,7 +40,7 @@ namespace RENROLIN.Tests
             });
             app.Properties["MANUALMATCH_LIST"] = JsonConvert.SerializeObject(new[]
             {
-                new ManualMatchModel { Mc = "MS003", Score_A = new[] { "4", "6", "", "", "" }, Score_B = new[] { "6", "7", "", "", "" }, CurrrentSet = "2" },
+                new ManualMatchModel { Mc = "MS003", Score_A = new[] { "4", "6", "", "", "" }, Score_B = new[] { "6", "7", "", "", "" }, CurrentSet = "2" },
             });
         }
 
