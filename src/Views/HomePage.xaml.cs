@@ -43,7 +43,7 @@ namespace RENROLIN.Views
                 {
                     RootPage.IsPresented = false;
                 }
-                MyUtils._menuPage.ListViewMenu.SelectedItem = MyUtils._menuPage.menuItems[1];
+                MyUtils._menuPage.ListViewMenu.SelectedItem = MyUtils._menuPage.menuItems[pageID];
             };
         }
 
@@ -77,14 +77,13 @@ namespace RENROLIN.Views
         {
             try
             {
-                string tmpUrl = oopPDFUrl;
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    MyUtils.WebPage(tmpUrl, Constant.KEY_HOME_PAGE, AppResources.menu_home);
+                    MyUtils.WebPage(oopPDFUrl, Constant.KEY_HOME_PAGE, AppResources.menu_home);
                 }
                 else if (Device.RuntimePlatform == Device.Android)
                 {
-                    MyUtils.PdfPage(tmpUrl, Constant.KEY_HOME_PAGE, AppResources.menu_home);
+                    MyUtils.PdfPage(oopPDFUrl, Constant.KEY_HOME_PAGE, AppResources.menu_home);
                 }
             }
             catch

@@ -53,11 +53,11 @@ namespace RENROLIN.Views
 				try 
 				{
 					if(MyUtils.httpFileExist(pdfLink)){
-												if (Device.RuntimePlatform == "iOS") {
+												if (Device.RuntimePlatform == Device.iOS) {
 																MyUtils.WebPage(pdfLink, Constant.KEY_NEWSLETTER_PAGE, AppResources.menu_newsLetter);
 												}
 
-												if (Device.RuntimePlatform == "Android") {
+												if (Device.RuntimePlatform == Device.Android) {
 																pdfView.IsVisible = true;
 																MyUtils.PdfPage(pdfLink, Constant.KEY_NEWSLETTER_PAGE, AppResources.menu_newsLetter);
 							 					}

@@ -45,7 +45,7 @@ namespace RENROLIN.Views
             }
 
             RootPage.Detail = MainPage.MenuPages[idx];
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
                 RootPage.IsPresented = false;
             RootPage.playerWayPage.FillPlayer(player);
         }

@@ -69,7 +69,6 @@ namespace RENROLIN.Views
             SetBusyIndicator(true);
 
             _playerModel = playerModel;
-            String image_url = Application.Current.Properties["FLAG_URL"].ToString();
             img_player.Source = playerModel.Photo;                 
             img_country.Source = playerModel.CountryFlag;
 
@@ -92,7 +91,6 @@ namespace RENROLIN.Views
 
             if (newResultList.Count() == 0)
             {
-                XmlDocument doc = new XmlDocument();
                 String table = "MATCHSTATSOOP";
                 resultList.Clear();
                 XmlDocument xmlDocument = await myService.Process(Application.Current.Properties["QUERY_URL"].ToString(), table);
@@ -113,7 +111,6 @@ namespace RENROLIN.Views
             {
 
                 String eventCode = string.Empty;
-                String sTemp = "";
 
                 for (int i = 0; i < newResultList.Count(); i++)
                 {
@@ -125,8 +122,7 @@ namespace RENROLIN.Views
                             grouped.Add(model);
                         }
                         eventCode = newResultList.ElementAt(i).EventCode;
-                        sTemp = MyUtils.GetStrEvent(eventCode);
-                        model = new GroupedMatchModel() { LongName = sTemp };
+                        model = new GroupedMatchModel() { LongName = MyUtils.GetStrEvent(eventCode) };
 
                     }
                     model.Add(new MatchTable(newResultList.ElementAt(i)));
@@ -142,7 +138,7 @@ namespace RENROLIN.Views
         {
             int position = (Int32)MyUtils._menuPage.player.Id;
 
-            await RootPage.NavigateFromMenu(4);
+            await RootPage.NavigateFromMenu(position);
 
             MyUtils._menuPage.ListViewMenu.SelectedItem = MyUtils._menuPage.menuItems[position];
         }
@@ -166,7 +162,6 @@ namespace RENROLIN.Views
             {
 
                 int index = (int)MyUtils._menuPage.stat.Id;
-                index = (int)MyUtils._menuPage.stat.Id;
                 
                 if (RootPage.statPage == null)
                 {

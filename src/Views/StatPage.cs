@@ -48,20 +48,20 @@ namespace RENROLIN.Views
             if (_from.Equals(Constant.KEY_OOP_PAGE))
             {
                 id = (int)MyUtils._menuPage.oop.Id;
-                await RootPage.NavigateFromMenu(1);
+                await RootPage.NavigateFromMenu(id);
                 MyUtils._menuPage.ListViewMenu.SelectedItem = MyUtils._menuPage.menuItems[id];
             }
             if (_from.Equals(Constant.KEY_RESULT_PAGE))
             {
                 id = (int)MyUtils._menuPage.result.Id;
-                await RootPage.NavigateFromMenu(2);
+                await RootPage.NavigateFromMenu(id);
                 MyUtils._menuPage.ListViewMenu.SelectedItem = MyUtils._menuPage.menuItems[id];
 
             }
             if (_from.Equals(Constant.KEY_PLAYER_PAGE))
             {
                 id = (int)MyUtils._menuPage.playerWay.Id;
-                await RootPage.NavigateFromMenu(10);
+                await RootPage.NavigateFromMenu(id);
 
             }
         }

@@ -77,7 +77,7 @@ namespace RENROLIN.Views
         void Btn_Clicked(object sender, EventArgs e)
         {
             MyUtils.WebPage(MyUtils.GetParam1("TicketAddress",myListParameter), Constant.KEY_TICKET_PAGE, AppResources.menu_ticket);
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 RootPage.IsPresented = false;
             }
