@@ -172,7 +172,7 @@ namespace RENROLIN.Utils
             {
                 if (courtList.ElementAt(c).CourtId.Equals(courtId))
                 {
-                    return courtList.ElementAt(c).Description.ToString();
+                    return courtList.ElementAt(c).Description;
                 }
 
             }

@@ -163,19 +163,19 @@ namespace RENROLIN.Utils
             object oPage = null;
             if (page.Equals(Constant.KEY_HOME_PAGE))
             {
-                oPage = Convert.ChangeType(RootPage.homePage, RootPage.homePage.GetType());
+                oPage = RootPage.homePage;
             }
             if (page.Equals(Constant.KEY_OOP_PAGE))
             {
-                oPage = Convert.ChangeType(RootPage.oopPage, RootPage.oopPage.GetType());
+                oPage = RootPage.oopPage;
             }
             if (page.Equals(Constant.KEY_RESULT_PAGE))
             {
-                oPage = Convert.ChangeType(RootPage.resultPage, RootPage.resultPage.GetType());
+                oPage = RootPage.resultPage;
             }
             if (page.Equals(Constant.KEY_STAT_PAGE))
             {
-                oPage = Convert.ChangeType(RootPage.statPage, RootPage.statPage.GetType());
+                oPage = RootPage.statPage;
             }
             return oPage;
         }

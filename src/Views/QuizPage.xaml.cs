@@ -46,7 +46,6 @@ namespace RENROLIN.Views
 
         public void Init()
         {
-            XmlDocument doc = new XmlDocument();
             
             SetBusyIndicator(false);
         }
@@ -57,7 +56,7 @@ namespace RENROLIN.Views
             int quizQuestionId = (int)MyUtils._menuPage.quizQuestion.Id;
             if (RootPage.quizQuestionPage == null)
             {
-                RootPage.quizQuestionPage = new Views.QuizQuestionPage(isOnSite);
+                RootPage.quizQuestionPage = new QuizQuestionPage(isOnSite);
                 MainPage.MenuPages.Add(quizQuestionId, new NavigationPage(RootPage.quizQuestionPage));
             }
             else

@@ -84,7 +84,6 @@ namespace RENROLIN.Views
                 List<MatchModel> resultListAux2 = resultListAux.Where(x => x.MatchState.Equals("F")).OrderByDescending(order => order.Tim).ToList();
                 if (resultListAux2.Count > 0)
                 {
-                    var httpPhoto=Application.Current.Properties["PHOTO_URL"].ToString();
                     try
                     {
                         MyUtils.FillPlayers(resultListAux2[0], Constant.KEY_RESULT_PAGE, "Photo");

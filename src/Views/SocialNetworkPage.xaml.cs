@@ -78,9 +78,9 @@ namespace RENROLIN.Views
             }
             RootPage.webPage.Webview.Source = item.Url;
             RootPage.webPage.Init(AppResources.menu_socialNetwork, Constant.KEY_SOCIAL_NETWORK_PAGE);
-            RootPage.Detail = MainPage.MenuPages[(int)idPage];
+            RootPage.Detail = MainPage.MenuPages[idPage];
             Init();
-            if (Xamarin.Forms.Device.RuntimePlatform == Device.Android)
+            if (Device.RuntimePlatform == Device.Android)
             {
                 RootPage.IsPresented = false;
             } 

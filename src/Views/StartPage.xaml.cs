@@ -32,10 +32,10 @@ namespace RENROLIN.Views
             TopBar topbar = new TopBar("", false);
             lblDigitalPartner.Text = AppResources.digitalPartner;
             NavigationPage.SetTitleView(this, topbar);
-            httpUrl = Utils.Constant.KEY_HTTP + Utils.Constant.KEY_HTTP_SERVER + "/";
-            httpUrlImage = Utils.Constant.KEY_HTTP_IMAGE + Utils.Constant.KEY_HTTP_SERVER + "/";
-            httpServices = Utils.Constant.KEY_SERVICES + "/";
-            queryXmlUrl = httpUrl + Utils.Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER + "&query=";
+            httpUrl = Constant.KEY_HTTP + Constant.KEY_HTTP_SERVER + "/";
+            httpUrlImage = Constant.KEY_HTTP_IMAGE + Constant.KEY_HTTP_SERVER + "/";
+            httpServices = Constant.KEY_SERVICES + "/";
+            queryXmlUrl = httpUrl + Constant.KEY_HTTP_MOBUBIQXML + "user=" + Constant.KEY_USER + "&query=";
             Application.Current.Properties["QUERY_URL"] = queryXmlUrl;
         }
 
@@ -119,10 +119,10 @@ namespace RENROLIN.Views
             {
                 myListParameter.Add(new ParameterModel()
                 {
-                    Code = MyUtils.CheckNull(node.Attributes[Utils.Constant.KEY_CODE]),
-                    Description = MyUtils.CheckNull(node.Attributes[Utils.Constant.KEY_DESCRIPTION]),
-                    Param1 = MyUtils.CheckNull(node.Attributes[Utils.Constant.KEY_PARAM1]),
-                    Param2 = MyUtils.CheckNull(node.Attributes[Utils.Constant.KEY_PARAM2])
+                    Code = MyUtils.CheckNull(node.Attributes[Constant.KEY_CODE]),
+                    Description = MyUtils.CheckNull(node.Attributes[Constant.KEY_DESCRIPTION]),
+                    Param1 = MyUtils.CheckNull(node.Attributes[Constant.KEY_PARAM1]),
+                    Param2 = MyUtils.CheckNull(node.Attributes[Constant.KEY_PARAM2])
                 });
             }
             Application.Current.Properties["TIME"] = DateTime.Now;
@@ -148,7 +148,7 @@ namespace RENROLIN.Views
                 myListCourt.Add(new CourtModel()
                 {
                     CourtId = node.Attributes["CourtId"].Value,
-                    Description = node.Attributes[Utils.Constant.KEY_DESCRIPTION].Value
+                    Description = node.Attributes[Constant.KEY_DESCRIPTION].Value
                 });
             }
             Application.Current.Properties["COURT_LIST"] = JsonConvert.SerializeObject(myListCourt);
@@ -190,12 +190,12 @@ namespace RENROLIN.Views
                     DayNo = MyUtils.CheckNull(node.Attributes["DayNo"]),
                     DayText = dayText,
                     CalDate = MyUtils.CheckNull(node.Attributes["CalDate"]),
-                    LangEn = lm.LangEn != null ? lm.LangEn.ToString().Trim() : dayText,
-                    LangFr = lm.LangFr != null ? lm.LangFr.ToString().Trim() : dayText,
-                    LangDe = lm.LangDe != null ? lm.LangDe.ToString().Trim() : dayText,
-                    LangIt = lm.LangIt != null ? lm.LangIt.ToString().Trim() : dayText,
-                    LangEs = lm.LangEs != null ? lm.LangEs.ToString().Trim() : dayText,
-                    LangCn = lm.LangCn != null ? lm.LangCn.ToString().Trim() : dayText
+                    LangEn = lm.LangEn != null ? lm.LangEn.Trim() : dayText,
+                    LangFr = lm.LangFr != null ? lm.LangFr.Trim() : dayText,
+                    LangDe = lm.LangDe != null ? lm.LangDe.Trim() : dayText,
+                    LangIt = lm.LangIt != null ? lm.LangIt.Trim() : dayText,
+                    LangEs = lm.LangEs != null ? lm.LangEs.Trim() : dayText,
+                    LangCn = lm.LangCn != null ? lm.LangCn.Trim() : dayText
                 });
             }
 
@@ -244,12 +244,12 @@ namespace RENROLIN.Views
                         DrawSize = value,
                         IsDouble = node.Attributes["IsDouble"].Value,
                         Gender = node.Attributes["Gender"].Value,
-                        LangEn = lm.LangEn != null ? lm.LangEn.ToString() : "",
-                        LangFr = lm.LangFr != null ? lm.LangFr.ToString() : "",
-                        LangDe = lm.LangDe != null ? lm.LangDe.ToString() : "",
-                        LangIt = lm.LangIt != null ? lm.LangIt.ToString() : "",
-                        LangEs = lm.LangEs != null ? lm.LangEs.ToString() : "",
-                        LangCn = lm.LangCn != null ? lm.LangCn.ToString() : ""
+                        LangEn = lm.LangEn != null ? lm.LangEn : "",
+                        LangFr = lm.LangFr != null ? lm.LangFr : "",
+                        LangDe = lm.LangDe != null ? lm.LangDe : "",
+                        LangIt = lm.LangIt != null ? lm.LangIt : "",
+                        LangEs = lm.LangEs != null ? lm.LangEs : "",
+                        LangCn = lm.LangCn != null ? lm.LangCn : ""
                     });
                 }
                 catch {
