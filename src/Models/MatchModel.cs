@@ -274,10 +274,9 @@ namespace RENROLIN.Models
                 String lang = Application.Current.Properties["USER_LANGUAGE"] as String;
                 DrawRound = MyUtils.GetStrEvent(EventCode) + " - " + MyUtils.GetStrRound(int.Parse(item.Attributes["MatchNo"].Value), drawSize, EventCode, roundListModel, lang).Trim();
 
-                TickA = TickB = false;
-
                 if (MatchState.Equals("F"))
                 {
+                    TickA = TickB = false;
                     BallA = false;
                     BallB = false;
                     switch (Winner)

@@ -51,6 +51,7 @@ namespace RENROLIN.Views
             for (int i = 0; i < reslist.Count; i++)
             {
                 bool result = false;
+                yourans = string.Empty;
                 youranswer = reslist[i].YourAnswerId;
                 for (int x = 0; x < reslist[i].AnswerList.Count; x++)
                 {

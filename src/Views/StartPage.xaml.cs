@@ -224,6 +224,7 @@ namespace RENROLIN.Views
             nnList = doc.SelectNodes("/Root/" + table);
             foreach (XmlNode node in nnList)
             {
+                lm = new LanguageModel();
                 for (var i = 0; i < listdata.Count; i++)
                 {
                     if (listdata.ElementAt(i).EventCode.Equals(node.Attributes["EventCode"].Value))
